@@ -11,7 +11,7 @@ public class tfcWheelParent : MonoBehaviour {
 	public trafficDriver driverScript;
 
 	void Start () {
-		
+		InvokeRepeating ("OptimizedUpdate", 0.1f, 0.1f);
 	}
 	
 	void OptimizedUpdate () {
