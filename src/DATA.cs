@@ -63,8 +63,11 @@ void OnApplicationQuit () {
 	save ();	
 }
 
-void OnApplicationPause () {
-	save ();	
+void OnApplicationPause (bool pause) {
+	// Unity also sends false after Awake, before Start has loaded the save, so only a pause saves.
+	if (pause) {
+		save ();
+	}
 }	
 
 void screenShot () {

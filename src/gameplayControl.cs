@@ -202,7 +202,7 @@ public class gameplayControl : MonoBehaviour {
 
 	public void switchCam () {
 		// Cycles follow -> followHigh -> nose -> follow. The nose view parents the camera to the
-		// car and disables camFollow until the cycle returns to follow.
+		// car and disables camFollow until the cycle or a retry returns to follow.
 		if (camState == "follow") {
 			camState = "followHigh";
 			camFollow cM = myCamera.GetComponent<camFollow> ();
@@ -239,7 +239,9 @@ public class gameplayControl : MonoBehaviour {
 		raceTime = 0;
 		distance = 0;
 		score = 0;
-		camState = "follow";
+		// From nose, switchCam unparents the camera and puts camFollow back to the follow view.
+		camState = "nose";
+		switchCam ();
 
 		StartCoroutine (worldControl.wc.reloadWorld());
 
