@@ -167,7 +167,7 @@ public class gameplayControl : MonoBehaviour {
 			if(Random.Range(1,101)>20){
 				Heyzap.HZInterstitialAd.Show();
 			}else{
-				if ((Heyzap.HZVideoAd.IsAvailable())) {
+				if (Heyzap.HZVideoAd.IsAvailable()) {
 					Heyzap.HZVideoAd.Show ();
 					Heyzap.HZVideoAd.Fetch ();
 				}

@@ -89,7 +89,7 @@ public class mainMenu : MonoBehaviour {
 			if(Random.Range(1,101)>20){
 				Heyzap.HZInterstitialAd.Show();
 			}else{
-				if ((Heyzap.HZVideoAd.IsAvailable())) {
+				if (Heyzap.HZVideoAd.IsAvailable()) {
 					Heyzap.HZVideoAd.Show ();
 					Heyzap.HZVideoAd.Fetch ();
 				}
@@ -408,7 +408,7 @@ public class mainMenu : MonoBehaviour {
 
 		// If no rewarded ad is loaded, a fetch is requested and the button stays hidden until the
 		// panel is next opened.
-		if ((Heyzap.HZIncentivizedAd.IsAvailable())) {
+		if (Heyzap.HZIncentivizedAd.IsAvailable()) {
 			rewardedButton.SetActive(true);
 		}else{
 			Heyzap.HZIncentivizedAd.Fetch();
@@ -417,7 +417,7 @@ public class mainMenu : MonoBehaviour {
 	}
 
 	public void showRV () {
-		if ((Heyzap.HZIncentivizedAd.IsAvailable())) {
+		if (Heyzap.HZIncentivizedAd.IsAvailable()) {
 			Heyzap.HZIncentivizedAd.Show();
 		}
 		brokePanel.SetActive (false);
