@@ -8,7 +8,6 @@ public float height = 5.0f;
 public float heightDamping = 2.0f;
 public float rotationDamping = 3.0f;
 public float adjust;
-Vector3 temp;
 
 void Start () {
 	target = worldControl.wc.playerTransform;
@@ -39,8 +38,7 @@ void LateUpdate () {
 	transform.position = target.position;
 	transform.position -= currentRotation * Vector3.forward * distance;
 
-	temp = new Vector3(transform.position.x, currentHeight, transform.position.z);
-	transform.position = temp;
+	transform.position = new Vector3(transform.position.x, currentHeight, transform.position.z);
 	transform.LookAt (target);
 }
 
