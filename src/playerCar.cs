@@ -19,7 +19,7 @@ public class playerCar : MonoBehaviour {
 	public LayerMask pathMask;
 	public LayerMask trafficMask;
 
-	bool RB, LF;
+	bool rightBackward, leftForward;
 
 	Rigidbody rb;
 
@@ -116,8 +116,8 @@ public class playerCar : MonoBehaviour {
 
 	void playerCheck () {
 
-		RB = false;
-		LF = false;
+		rightBackward = false;
+		leftForward = false;
 
 		RaycastHit hit;
 		// Every 2 s, lanes are probed 30 m to each side. A backward lane on the right or a forward
@@ -126,19 +126,19 @@ public class playerCar : MonoBehaviour {
 			if (hit.collider.gameObject.GetComponent<path> ().direction == "F") {
 
 			} else if (hit.collider.gameObject.GetComponent<path> ().direction == "B") {
-				RB = true;
+				rightBackward = true;
 			}
 		}
 
 		if (Physics.Raycast (sensor.position, sensor.TransformDirection (Vector3.left), out hit, 30f, pathMask)) {
 			if (hit.collider.gameObject.GetComponent<path> ().direction == "F") {
-				LF = true;
+				leftForward = true;
 			} else if (hit.collider.gameObject.GetComponent<path> ().direction == "B") {
 
 			}
 		}
 
-		if (LF || RB) {
+		if (leftForward || rightBackward) {
 			StartCoroutine (resetCar ());
 		}
 	}
